@@ -351,7 +351,7 @@ public class CanvasManager : MonoBehaviour
     /// <summary>
     /// Drops the StopLoading registration made in Start.
     /// </summary>
-    public void OnDestoy()
+    public void OnDestroy()
     {
         LANRIDORCloud.UnregisterOnFinishCallback(StopLoading);
     }

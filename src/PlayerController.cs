@@ -6,7 +6,8 @@ public enum State
    walk,
    sit,
    death,
-   opendoor
+   opendoor,
+   hit
  }
  
 public class PlayerController : MonoBehaviour
@@ -115,10 +116,10 @@ public class PlayerController : MonoBehaviour
             speed = 0;
             if (moveDirection != Vector3.zero)
             {
-                // Movement uses only x and z, so the y term is always zero and speed comes from x
-                // alone. For example, a full horizontal stick gives 1/15 ≈ 0.067, times 10 is
-                // 0.67, and Clamp01 keeps it within 0..1.
-                speed = Mathf.Clamp01(Mathf.Sqrt(moveDirection.x * moveDirection.x + moveDirection.y * 15f*( 15f * moveDirection.y)) * 10);
+                // Movement uses only x and z, so speed comes from both. For example, a full
+                // horizontal stick gives 1/15 ≈ 0.067, times 10 is 0.67, and Clamp01 keeps it
+                // within 0..1.
+                speed = Mathf.Clamp01(Mathf.Sqrt(moveDirection.x * moveDirection.x + moveDirection.z * 15f*( 15f * moveDirection.z)) * 10);
                 transform.rotation = Quaternion.LookRotation(moveDirection);
             }
           
