@@ -208,6 +208,8 @@ public class Jobs
         Assert.False(UI.interactWindow.activeSelf || UI.interactObj.activeSelf);
         Assert.Contains(wardrobe, ObjManager.Instance.objList);
         Assert.Equal(0, GameManager.Instance.money);
+        Scene.Do("tap Wardrobe");
+        Assert.True(UI.interactObj.activeSelf);
     }
 
     [Fact]
@@ -216,7 +218,9 @@ public class Jobs
         Scene.Game();
         var door = Scene.Find("HallDoor").GetComponent<DoorObj>();
         var matrix = DoorsFogManager.Instance.doorMatrix;
+        var far = Scene.Find("KitchenDoor").GetComponent<DoorObj>();
         Assert.True(door.openObj.activeSelf);
+        Assert.False(far.closeObj.activeSelf || far.openObj.activeSelf);
         Scene.Do("tap HallDoor");
         Assert.True(door.isOpen && Sound.sndDoor.isPlaying);
         Assert.True(matrix[0].nearStatus[0] && matrix[1].nearStatus[0]);
@@ -250,6 +254,11 @@ public class Jobs
     {
         Scene.Game();
         Scene.Do("wait 0.1");
+        foreach (var (place, door) in new[] { ("DoorUnLock", "Door(Clone)"), ("DoorLock", "LockedDoor(Clone)") })
+        {
+            Assert.Equal(door, Scene.Find(place).transform.GetChild(0).name);
+            Assert.False(Scene.Find(place).GetComponent<MeshRenderer>().enabled);
+        }
         Assert.Equal(new[] { true, false, false, false }, Scene.Shown());
         Assert.Equal(CameraClearFlags.Depth, Player.cam.clearFlags);
         Scene.Do("tap HallDoor", "stick 1 0", "wait 1", "stick 0 0");
@@ -347,7 +356,7 @@ public class Jobs
         Scene.Game();
         Player.currentState = State.death;
         Scene.Do("wait 0.02");
-        Assert.True(Sound.sndLose.isPlaying);
+        Assert.True(Sound.sndLose.isPlaying && Player.animator.GetBool("Die"));
         Assert.NotNull(Player.transform.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == "Blood(Clone)"));
         Assert.Equal("Lose Level", Events.Last());
         Scene.Do("wait 1.9");
