@@ -129,6 +129,8 @@ public static class Play
             if (House.RoomOf(PlayerController.Instance.transform.position) == r)
                 things = things.Prepend("Player " + PlayerController.Instance.transform.position + " " + PlayerController.Instance.currentState
                     + (PlayerController.Instance.GetComponentsInChildren<Transform>().Any(t => t.name == "Blood(Clone)") ? ", blood" : ""));
+            things = things.Concat(UnityEngine.Object.FindObjectsOfType<Rotator>().Where(d => House.RoomOf(d.transform.position) == r)
+                .Select(d => d.name + " " + d.transform.position + " turned " + d.transform.rotation.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture)));
             if (House.RoomOf(bot.transform.position) == r)
                 things = things.Prepend("Maniac " + bot.transform.position + (bot.lineOfSight.status == LineOfSight.Status.Alerted ? " ALERT" : ""));
             Console.WriteLine("Room " + House.rooms[r] + ": " + string.Join(", ", things));
