@@ -82,15 +82,16 @@ public static class Play
     {
         var target = Find(name);
         if (target == null) return;
-        var behaviour = target.GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(b => b.gameObject == target && b.GetType().GetMethod(method) != null);
-        var m = behaviour?.GetType().GetMethod(method);
+        var behaviour = target.GetComponentsInChildren<MonoBehaviour>().Where(b => b.gameObject == target)
+            .Select(b => (b, m: b.GetType().GetMethod(method))).FirstOrDefault(p => p.m != null);
+        var m = behaviour.m;
         var parameters = m?.GetParameters();
         if (m == null || parameters.Length > 1 || parameters.Length != (n == null ? 0 : 1))
         {
             Console.WriteLine(name + " has no click " + method + (n == null ? "" : " " + n));
             return;
         }
-        m.Invoke(behaviour, n == null ? null : new[] { Convert.ChangeType(n.Value, parameters[0].ParameterType) });
+        m.Invoke(behaviour.b, n == null ? null : new[] { Convert.ChangeType(n.Value, parameters[0].ParameterType) });
         Engine.Frame();
     }
 

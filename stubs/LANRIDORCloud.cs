@@ -1,6 +1,6 @@
 // A working replacement for the maker's cloud sheets: each sheet is a CSV file (name.csv) in the
-// folder the setting names, its header row naming the columns. The first load starts with the
-// game; a load takes 1 s, and every callback registered hears how it ended.
+// folder the setting names, its header row naming the columns. The host starts the first load
+// with the game (Update); a load takes 1 s, and every callback registered hears how it ended.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,7 +22,6 @@ public static class LANRIDORCloud
     static LANRIDORCloud()
     {
         Engine.frame += Tick;
-        Update();
     }
 
     public static void RegisterOnFinishCallback(Action<bool> callback) => callbacks.Add(callback);
