@@ -120,7 +120,7 @@ public class CanvasManager : MonoBehaviour
             // The bar eases toward full by a random 10–30% of the remaining gap each frame. It
             // wraps back to empty when it reaches full, so it loops until StopLoading.
             fillBar.fillAmount = Mathf.Lerp(fillBar.fillAmount, 1, Random.Range(0.1f, 0.3f));
-            if (fillBar.fillAmount == 1)
+            if (Mathf.Approximately(fillBar.fillAmount, 1))
                 fillBar.fillAmount = 0f;
         }
     }
@@ -179,7 +179,8 @@ public class CanvasManager : MonoBehaviour
         screenInfoText.text = "Locked, find the Key";
         screenInfoText.resizeTextForBestFit = false;
         StopCoroutine("Delay");
-        StartCoroutine(Delay(2));
+        StopCoroutine("TextAnimator");
+        StartCoroutine("Delay", 2);
     }
     public void TutorText()
     {
@@ -188,14 +189,15 @@ public class CanvasManager : MonoBehaviour
         screenInfoText.text = "You've find yourself in the house of horrific murderer Search for keys, hide from maniac and find the way out";
         screenInfoText.resizeTextForBestFit = true;
         StopCoroutine("Delay");
-        StartCoroutine(Delay(6));
+        StopCoroutine("TextAnimator");
+        StartCoroutine("Delay", 6);
     }
 
     public IEnumerator Delay(int time)
     {
         yield return new WaitForSeconds(time);
         // The index passed in is the slot this coroutine's handle will take in animCoroutine.
-        animCoroutine.Add(StartCoroutine(TextAnimator(animCoroutine.Count)));
+        animCoroutine.Add(StartCoroutine("TextAnimator", animCoroutine.Count));
         StopCoroutine("Delay");
     }
 
@@ -214,7 +216,8 @@ public class CanvasManager : MonoBehaviour
         screenInfoPanel.color = Color.clear;
 
         StopCoroutine(animCoroutine[index]);
-        animCoroutine.Remove(animCoroutine[index]);
+        // The slot is cleared, not removed, so the indices held by later coroutines stay valid.
+        animCoroutine[index] = null;
     }
 
     /// <summary>

@@ -31,6 +31,7 @@ public class InteractObj : MonoBehaviour
                 // unlock.
                 isInteract = true;
                 CanvasManager.Instance.DisplayBar(door.interactTime, door.interactTime);
+                StopAllCoroutines();
                 StartCoroutine( DelayInterract());
             }
             else

@@ -105,6 +105,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
+        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);

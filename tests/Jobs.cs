@@ -135,7 +135,13 @@ public class Jobs
         Assert.StartsWith("You've find yourself", UI.screenInfoText.text);
         Scene.Do("wait 5.9");
         Assert.Equal(1, UI.screenInfoText.color.a);
-        Scene.Do("wait 3");
+        Scene.Do("wait 0.6");
+        UI.KeyIconUpdate(0);
+        Scene.Do("wait 1.5");
+        Assert.Equal(0, UI.screenInfoText.color.a);
+        // The key's icon ends its fade during the next hint's, which must still clear.
+        UI.NoKeyText();
+        Scene.Do("wait 5");
         Assert.Equal(0, UI.screenInfoText.color.a);
     }
 
