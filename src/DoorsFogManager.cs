@@ -44,7 +44,7 @@ public class DoorsFogManager : MonoBehaviour
         // Runs in Awake so the door prefabs exist before Start methods run. Each placeholder
         // tagged doorsObj has its mesh hidden and gets a door at its origin, unlocked if its name
         // contains "UnLock".
-        Replace2Rotator();
+        ReplaceDoorPlaceholders();
     }
 
     void Start()
@@ -55,20 +55,20 @@ public class DoorsFogManager : MonoBehaviour
         }
     }
 
-    public void Replace2Rotator()
+    public void ReplaceDoorPlaceholders()
     {
-        GameObject[] temp = GameObject.FindGameObjectsWithTag("doorsObj");
-        for (int i = 0; i < temp.Length; i++)
+        GameObject[] placeholders = GameObject.FindGameObjectsWithTag("doorsObj");
+        for (int i = 0; i < placeholders.Length; i++)
         {
-            temp[i].GetComponent<MeshRenderer>().enabled = false;
-            if (temp[i].name.Contains("UnLock"))
+            placeholders[i].GetComponent<MeshRenderer>().enabled = false;
+            if (placeholders[i].name.Contains("UnLock"))
             {
-                GameObject obj = Instantiate(unlockDoor,temp[i].transform) as GameObject;
+                GameObject obj = Instantiate(unlockDoor,placeholders[i].transform);
                 obj.transform.localPosition = Vector3.zero;
             }
             else
             {
-                GameObject obj = Instantiate(lockDoor, temp[i].transform) as GameObject;
+                GameObject obj = Instantiate(lockDoor, placeholders[i].transform);
                 obj.transform.localPosition = Vector3.zero;
             }
         }
