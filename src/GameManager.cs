@@ -175,8 +175,8 @@ public class GameManager : MonoBehaviour
                 PlayerController.Instance.cam.gameObject.SetActive(false);
                 break;
             case 2:
-                // StartGame runs only when ShopManager.temp is null.
-                if (ShopManager.Instance.temp == null)
+                // StartGame runs only when ShopManager.cameraMove is null.
+                if (ShopManager.Instance.cameraMove == null)
                 {
                     StartGame();
                 }

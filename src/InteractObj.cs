@@ -52,14 +52,14 @@ public class InteractObj : MonoBehaviour
             door.OpenDoor(true, 5);
             door.isLock = false;
             door.SpawnIcon();
-            bool temp =true;
+            bool allKeysFound =true;
             // The game is won only when every key in keySpawn is found; an empty array counts as
             // all found.
             for (int i =0; i<ObjManager.Instance.keySpawn.Length;i++)
             {
-                temp &= ObjManager.Instance.keySpawn[i];
+                allKeysFound &= ObjManager.Instance.keySpawn[i];
             }
-            if (temp) { GameManager.Instance.Win(); }
+            if (allKeysFound) { GameManager.Instance.Win(); }
         }
     }
 

@@ -14,7 +14,7 @@ public class RoomObject : MonoBehaviour {
 
 	private Transform player;
 
-    private Coroutine temp;
+    private Coroutine searchCoroutine;
 
 	/// <summary>
 	/// Repeated calls are ignored while a search is running. The loot type is rolled when the
@@ -25,7 +25,7 @@ public class RoomObject : MonoBehaviour {
 			InitType();
 	       	CanvasManager.Instance.DisplayBar(interactTime, interactTime);
 			isInteract = true;
-			temp = StartCoroutine(DelayInterract());
+			searchCoroutine = StartCoroutine(DelayInterract());
 		}
 	}
 
@@ -79,7 +79,7 @@ public class RoomObject : MonoBehaviour {
 					{
 					isInteract = false; 
 					CanvasManager.Instance.CloseBar();
-					StopCoroutine(temp);
+					StopCoroutine(searchCoroutine);
 					}
 				}
 				

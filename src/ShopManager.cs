@@ -115,11 +115,11 @@ public class ShopManager : MonoBehaviour
 
 	}
 
-	public Coroutine temp;
+	public Coroutine cameraMove;
 
 	public void ExitShop ()
 	{
-		temp = StartCoroutine (CameraMove ());
+		cameraMove = StartCoroutine (CameraMove ());
 
 	}
 
@@ -136,6 +136,6 @@ public class ShopManager : MonoBehaviour
 			yield return 0;
 		}
 		GameManager.Instance.StartGame ();
-		StopCoroutine (temp);
+		StopCoroutine (cameraMove);
 	}
 }
