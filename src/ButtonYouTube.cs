@@ -13,7 +13,7 @@ public class ButtonYouTube : MonoBehaviour {
 	/// <summary>
 	/// Visibility follows the YouTube flag once cloud loading finishes, whatever the success value.
 	/// </summary>
-	void AdsLoaded(bool succsess){
+	void AdsLoaded(bool success){
 		gameObject.SetActive(GBNHZinit.IsYoutubeEnabled());
 	}
 

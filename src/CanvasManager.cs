@@ -105,7 +105,7 @@ public class CanvasManager : MonoBehaviour
         }
     }
 
-    public void StopLoading(bool sucsecc)
+    public void StopLoading(bool success)
     {
         loadingUI.SetActive(false);
 

@@ -44,9 +44,9 @@ public class TestAds : MonoBehaviour
 	}
 
     // метод вызывается после завершения загрузки
-	void OnLoad (bool succsess)
+	void OnLoad (bool success)
 	{
-		if (succsess) {
+		if (success) {
 			CharInfo[] chars = LANRIDORCloud.ReadSheet<CharInfo> ("characters");
 			charText.text = string.Empty;
 			for (int i = 0; i < chars.Length; i++) {
