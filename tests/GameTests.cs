@@ -43,7 +43,7 @@ static class Scene
     public static bool[] Shown() => DoorsFogManager.Instance.rooms.Select(r => r.activeSelf).ToArray();
 }
 
-public class Jobs
+public class GameTests
 {
     static CanvasManager UI => CanvasManager.Instance;
     static SoundManager Sound => SoundManager.Instance;
